@@ -83,8 +83,9 @@ public static class Engine
     static void Physics()
     {
         var now = new HashSet<(Collider, Collider)>();
-        var colliders = Active().Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
-        foreach (var body in Active().Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null))
+        var active = Active();
+        var colliders = active.Select(o => o.GetComponent<Collider>()).Where(c => c != null).ToList();
+        foreach (var body in active.Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null))
         {
             body.velocity += Vector3.up * (-9.81f * Time.deltaTime);
             body.transform.position += body.velocity * Time.deltaTime;
