@@ -23,8 +23,8 @@ public class Clouds : MonoBehaviour
         
         // Moves left a fixed amount per frame, so speed depends on frame rate.
         _cloudXPos += - _cloudSpeed;
-        Vector2 cloudPos = new Vector2(_cloudXPos, _cloudYPos);
-        _Cloud.transform.position = cloudPos;
+        _cloudPos = new Vector2(_cloudXPos, _cloudYPos);
+        _Cloud.transform.position = _cloudPos;
         
         // Once off screen, a random cloud prefab replaces this one, keeping the sky populated.
         if (_cloudXPos < -14)

@@ -26,8 +26,8 @@ public class WaterControll : MonoBehaviour
         _waterYPos = _smoothAverage;
         // Water height is the smoothed loudness offset down by 7.5, so silence leaves the water at
         // -7.5.
-        Vector2 waterPos = new Vector2(-5, _waterYPos - 7.5f);
-        _water.transform.position = waterPos;
+        _waterPos = new Vector2(-5, _waterYPos - 7.5f);
+        _water.transform.position = _waterPos;
     }    
     
     void WaterTracking() {
