@@ -55,10 +55,10 @@ public class WaterControll : MonoBehaviour
     /// damp the first frames.
     /// </summary>
     float AverageThatShit() {
-        var _stuffAdded = 0f;
+        var sum = 0f;
         for (var i = 0; i < _smoothArray.Length; i++) {
-            _stuffAdded += _smoothArray[i];
+            sum += _smoothArray[i];
         }
-        return _smoothAverage = _stuffAdded / _smoothArray.Length;
+        return _smoothAverage = sum / _smoothArray.Length;
     }   
 }
